@@ -5,7 +5,7 @@
 using Spc;
 
 var r = await new SpcService(new MemoryRepository()).CalculateIMRAsync("Thickness", "Line 1", DateTime.Today, DateTime.Today.AddDays(1));
-Console.WriteLine($"I: {r.I_LCL:F3}..{r.I_CL:F3}..{r.I_UCL:F3} MR: {r.MR_CL:F3}..{r.MR_UCL:F3}");
+Console.WriteLine($"I: LCL {r.I_LCL:F3} CL {r.I_CL:F3} UCL {r.I_UCL:F3}; MR: CL {r.MR_CL:F3} UCL {r.MR_UCL:F3}");
 Console.WriteLine($"CP {r.CP:F3} CPK {r.CPK:F3} {r.CapabilitySuggestion}");
 foreach (var a in r.AnomalousPoints)
     Console.WriteLine($"point {a.Index}: {a.Value} {a.Reason}");
